@@ -59,7 +59,7 @@ public class LoadingScreen : BaseMenu
 
 		if (CritterEscape.Initialized == false)
 		{
-			GameObject go = new GameObject("CritterEscape");
+			GameObject go = new GameObject("CritterEscape", typeof(CritterEscape));
 			GameObject.DontDestroyOnLoad(go);
 
 			Analytics.StartSession();
