@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -164,6 +163,8 @@ public class HudTests
 		Assert.Equal(0.001f, Time.timeScale);
 		Assert.False(CritterEscape.GameplayActive);
 		Assert.True(hud.Panel_Pause.activeSelf);
+		Engine.Run(1f);
+		Assert.Equal(0.001f, CritterEscape.TimeLevelPaused, 4);
 		hud.OnButtonTapped_Help();
 		Assert.Equal(new[] { false, false, true }, new[] { hud.Panel_Play.activeSelf, hud.Panel_Pause.activeSelf, hud.Panel_Help.activeSelf });
 		hud.OnButtonTapped_Mute();
