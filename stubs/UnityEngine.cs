@@ -65,7 +65,7 @@ namespace UnityEngine
 			copy.transform.localRotation = source.transform.localRotation;
 			copy.transform.localScale = source.transform.localScale;
 			foreach (Component c in source.components)
-				if (!(c is Transform)) clones[c] = copy.GetComponent(c.GetType()) ?? copy.AddComponent(c.GetType());
+				if (!(c is Transform)) clones[c] = copy.AddComponent(c.GetType());
 			foreach (Transform child in source.transform.children) Clone(child.gameObject, clones).transform.Attach(copy.transform);
 			return copy;
 		}
