@@ -17,6 +17,12 @@ public class LevelEndTests
 		return Game.Find<TallyMenu>();
 	}
 
+	static void SwipeTo(float x)
+	{
+		Engine.Pointer(x, 300f, true);
+		Game.Frames(1);
+	}
+
 	[Fact]
 	public void LevelEnd_AnEscapeSavesTheStarsAndOpensTheTallyAndAFailureReloads()
 	{
@@ -109,10 +115,8 @@ public class LevelEndTests
 		Engine.Run(3.1f);
 		tally.OnButtonTapped_Back();
 		Assert.Equal("wave", critter.playing);
-		Engine.Pointer(300f, 300f, true);
-		Game.Frames(1);
-		Engine.Pointer(100f, 300f, true);
-		Game.Frames(1);
+		SwipeTo(300f);
+		SwipeTo(100f);
 		Assert.Equal("wave", critter.playing);
 		Engine.Run(1.8f);
 		Assert.Equal("UI_LevelSelect", Engine.Scene);
@@ -125,26 +129,21 @@ public class LevelEndTests
 		TallyMenu tally = Escape(102, false, false, false);
 		Animation critter = tally.Intro.Critter.GetComponent<Animation>();
 		Game.Frames(1);
-		Engine.Pointer(100f, 300f, true);
-		Game.Frames(1);
-		Engine.Pointer(300f, 300f, true);
-		Game.Frames(1);
+		SwipeTo(100f);
+		SwipeTo(300f);
 		Assert.StartsWith("Score_Bad_", critter.playing);
 		Engine.Run(3.1f);
 
-		Engine.Pointer(320f, 300f, true);
-		Game.Frames(1);
+		SwipeTo(320f);
 		Assert.Equal("idle_bad_1", critter.playing);
-		Engine.Pointer(340f, 300f, true);
-		Game.Frames(1);
+		SwipeTo(340f);
 		Assert.Equal("spin_right", critter.playing);
 		Engine.Run(1.05f);
 		Assert.Equal("annoyed", critter.playing);
 		Engine.Run(2.05f);
 		Assert.Equal("idle_bad_1", critter.playing);
 
-		Engine.Pointer(200f, 300f, true);
-		Game.Frames(1);
+		SwipeTo(200f);
 		Assert.Equal("spin_left", critter.playing);
 	}
 }

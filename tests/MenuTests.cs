@@ -6,6 +6,13 @@ using Xunit;
 
 public class MenuTests
 {
+	static LevelSelectMenu OpenLevelSelect()
+	{
+		SceneManager.LoadScene("UI_LevelSelect");
+		Game.Frames(2);
+		return Game.Find<LevelSelectMenu>();
+	}
+
 	[Theory]
 	[InlineData(true)]
 	[InlineData(false)]
@@ -30,10 +37,7 @@ public class MenuTests
 		Game.Start();
 		Player.CurrentChapter = 1;
 		Player.SetLevelProgress(101, 2);
-		SceneManager.LoadScene("UI_LevelSelect");
-		Game.Frames(2);
-
-		LevelSelectMenu menu = Game.Find<LevelSelectMenu>();
+		LevelSelectMenu menu = OpenLevelSelect();
 		Assert.Equal("The Meadow", menu.Text_Title.text.text);
 		Assert.Equal("2 / 39", menu.Text_Stars.text);
 		Assert.False(menu.BonusText.activeSelf);
@@ -49,9 +53,7 @@ public class MenuTests
 		menu.OnButtonTapped_Back();
 		Game.Frames(1);
 		Assert.Equal("UI_ChapterSelect", Engine.Scene);
-		SceneManager.LoadScene("UI_LevelSelect");
-		Game.Frames(2);
-		Assert.Equal(2, Game.Find<LevelSelectMenu>().controller.TargetPage);
+		Assert.Equal(2, OpenLevelSelect().controller.TargetPage);
 	}
 
 	[Fact]
@@ -60,10 +62,7 @@ public class MenuTests
 		Game.Start();
 		Player.CurrentChapter = 5;
 		Player.SetLevelProgress(501, 1);
-		SceneManager.LoadScene("UI_LevelSelect");
-		Game.Frames(2);
-
-		Assert.True(Game.Find<LevelSelectMenu>().BonusText.activeSelf);
+		Assert.True(OpenLevelSelect().BonusText.activeSelf);
 		LevelSelectMenuLevel first = Game.WithId(501).GetComponent<LevelSelectMenuLevel>();
 		Assert.False(first.Star1.transform.parent.gameObject.activeSelf);
 		Assert.False(first.Star3.transform.parent.gameObject.activeSelf);
@@ -72,18 +71,14 @@ public class MenuTests
 
 		Player.SetLevelProgress(501, 3);
 		Player.SetLevelProgress(502, 3);
-		SceneManager.LoadScene("UI_LevelSelect");
-		Game.Frames(2);
-		Assert.False(Game.Find<LevelSelectMenu>().BonusText.activeSelf);
+		Assert.False(OpenLevelSelect().BonusText.activeSelf);
 	}
 
 	[Fact]
 	public void LevelSelect_ATapLoadsAnUnlockedLevelOnly()
 	{
 		Game.Start();
-		SceneManager.LoadScene("UI_LevelSelect");
-		Game.Frames(2);
-		LevelSelectMenu menu = Game.Find<LevelSelectMenu>();
+		LevelSelectMenu menu = OpenLevelSelect();
 
 		menu.OnLevelTapped(Game.WithId(2));
 		Game.Frames(2);
