@@ -36,9 +36,7 @@ namespace UnityEngine
 		{
 			GameObject source = original as GameObject;
 			Dictionary<Object, Object> clones = new Dictionary<Object, Object>();
-			Engine.asset = true;
-			GameObject clone = Clone(source, clones);
-			Engine.asset = false;
+			GameObject clone = Engine.AsAsset(() => { return Clone(source, clones); });
 			foreach (KeyValuePair<Object, Object> pair in clones)
 				if (pair.Key is Component && !(pair.Key is Transform))
 					for (Type t = pair.Key.GetType(); t != typeof(Component); t = t.BaseType)
@@ -536,8 +534,7 @@ namespace UnityEngine
 		public static Object Load(string path, Type type)
 		{
 			path = path.Replace('\\', '/');
-			Engine.asset = true;
-			try
+			return Engine.AsAsset(() =>
 			{
 				GameObject laid = type.IsAssignableFrom(typeof(GameObject)) ? Assets.Build(path) : null;
 				if (!(laid is null)) return laid;
@@ -548,11 +545,7 @@ namespace UnityEngine
 				Object asset = kind == typeof(GameObject) ? new GameObject("") : kind == typeof(TextAsset) ? new TextAsset { text = File.ReadAllText(file) } : (Object)Activator.CreateInstance(kind);
 				asset.name = Path.GetFileNameWithoutExtension(file);
 				return asset;
-			}
-			finally
-			{
-				Engine.asset = false;
-			}
+			});
 		}
 	}
 
@@ -617,9 +610,7 @@ namespace UnityEngine
 				Scene = nextScene;
 				nextScene = null;
 				foreach (GameObject go in objects.ToArray()) if (go.transform.parent is null && !go.kept) DestroyNow(go);
-				asset = true;
-				GameObject root = Assets.Build(Scene);
-				asset = false;
+				GameObject root = AsAsset(() => { return Assets.Build(Scene); });
 				if (!(root is null)) Spawn(root);
 			}
 			MonoBehaviour[] behaviours = objects.SelectMany(o => o.GetComponents<MonoBehaviour>()).ToArray();
@@ -637,6 +628,22 @@ namespace UnityEngine
 			{
 				DestroyNow(doomed[0]);
 				doomed.RemoveAt(0);
+			}
+		}
+
+		/// <summary>
+		/// Objects created by build are not live until spawned.
+		/// </summary>
+		internal static T AsAsset<T>(Func<T> build)
+		{
+			asset = true;
+			try
+			{
+				return build();
+			}
+			finally
+			{
+				asset = false;
 			}
 		}
 
