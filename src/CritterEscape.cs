@@ -190,7 +190,7 @@ public class CritterEscape : MonoBehaviour
 			if (HUD.instance != null) Destroy(HUD.instance.gameObject);
 
 			if (escaped)
-				Instantiate(Resources.Load<GameObject>("UI\\TallyMenu"));
+				Instantiate(Resources.Load<GameObject>("UI/TallyMenu"));
 			else
 				LoadLevel(Player.CurrentLevel);
 		});

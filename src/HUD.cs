@@ -85,7 +85,7 @@ public class HUD : BaseMenu
 		needsFade = fadeIn;
 
 		if (instance == null)
-			Instantiate(Resources.Load("UI\\HUD", typeof(GameObject)));
+			Instantiate(Resources.Load("UI/HUD", typeof(GameObject)));
 	}
 
 	static bool needsFade = false;

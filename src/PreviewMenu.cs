@@ -30,7 +30,7 @@ public class PreviewMenu : BaseMenu
 		cachedPreview = preview;
 		onDismissed = onDismissedHandler;
 
-		Instantiate(Resources.Load<GameObject>("UI\\PreviewMenu"));
+		Instantiate(Resources.Load<GameObject>("UI/PreviewMenu"));
 	}
 
 	#endregion

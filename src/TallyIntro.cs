@@ -40,7 +40,7 @@ public class TallyIntro : MonoBehaviour {
         SetCostume(Player.ActiveCostume);
 
         var stars = CritterEscape.FoundCrystal ? 1 : 0;
-        stars += CritterEscape.ChallengeCompleted ? 1 : 0;
+        stars += CritterEscape.ChallengeCompleted && !CritterEscape.ChallengeFailed ? 1 : 0;
         // The extra star is for escaping, which is assumed here; crystal and challenge add one
         // each, giving 1 to 3.
         stars += 1;
@@ -56,6 +56,8 @@ public class TallyIntro : MonoBehaviour {
     //Play the exit!
     public void PlayReload()
     {
+        StopAllCoroutines();
+
         isExiting = true;
         this.Critter.GetComponent<Animation>().CrossFade("retry", 0.5f);
         Source.clip = RetryLevel;
@@ -76,6 +78,8 @@ public class TallyIntro : MonoBehaviour {
 
     public void PlayMain()
     {
+        StopAllCoroutines();
+
         isExiting = true;
         this.Critter.GetComponent<Animation>().CrossFade("wave", 0.5f);
         Source.clip = LevelSelect;

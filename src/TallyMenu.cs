@@ -120,9 +120,9 @@ public class TallyMenu : BaseMenu {
         Text_Level.text = level.Index.ToString();
         Text_Stars.text = string.Format("{0} / {1}", Player.StarsCollectedForChapter(chapter.Id), Player.StarsAvailableForChapter(chapter.Id));
 
-        // Picks the result text from the same three conditions, but counts the challenge even when
-        // ChallengeFailed is set; a sum of 0 leaves the text unchanged.
-        switch ((CritterEscape.LevelEscaped ? 1 : 0) + (CritterEscape.FoundCrystal ? 1 : 0) + (CritterEscape.ChallengeCompleted ? 1 : 0))
+        // Picks the result text from the same three conditions as the checks; a sum of 0 leaves the
+        // text unchanged.
+        switch ((CritterEscape.LevelEscaped ? 1 : 0) + (CritterEscape.FoundCrystal ? 1 : 0) + (CritterEscape.ChallengeCompleted && !CritterEscape.ChallengeFailed ? 1 : 0))
         {
             case 1:
                 Text_Result.SetSource(68);

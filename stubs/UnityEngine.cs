@@ -518,7 +518,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// Loads from the Resources folder beside the program; `\` and `/` both separate. A scene or
+	/// Loads from the Resources folder beside the program; only `/` separates. A scene or
 	/// prefab that Assets lays out comes first; else a file's extension gives its type.
 	/// </summary>
 	public static class Resources
@@ -533,7 +533,6 @@ namespace UnityEngine
 
 		public static Object Load(string path, Type type)
 		{
-			path = path.Replace('\\', '/');
 			return Engine.AsAsset(() =>
 			{
 				GameObject laid = type.IsAssignableFrom(typeof(GameObject)) ? Assets.Build(path) : null;

@@ -55,7 +55,7 @@ public class LevelEndTests
 	[InlineData(false, false, false, 68, 1, "Score_Bad_", "idle_bad_1", 0, null)]
 	[InlineData(true, false, false, 69, 2, "Score_Good_", "idle_good_1", 5, "tally_5_critter")]
 	[InlineData(true, true, false, 67, 3, "Score_Awesome_", "idle_awesome_1", 9, "tally_9")]
-	[InlineData(true, true, true, 67, 2, "Score_Awesome_", "idle_awesome_1", 0, null)]
+	[InlineData(true, true, true, 69, 2, "Score_Good_", "idle_good_1", 0, null)]
 	public void Tally_RevealsChecksStarsResultAndTheMascotsReaction(bool crystal, bool completed, bool failed, int result, int stars, string reaction, string idle, int costume, string material)
 	{
 		Game.Start();
