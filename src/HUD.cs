@@ -297,9 +297,7 @@ public class HUD : BaseMenu
 		{
 			// The challenge id is cast straight to ChallengeTypes, so the enum values must match
 			// the metadata ids.
-			CritterEscape.ChallengeTypes type = (CritterEscape.ChallengeTypes)cachedChallenge.Id;
-
-			switch (type)
+			switch ((CritterEscape.ChallengeTypes)cachedChallenge.Id)
 			{
 				case CritterEscape.ChallengeTypes.Bonus:
 					Challenge_Progress.text = string.Format("{0}/{1}", CritterEscape.BonusCrystalsCollected, CritterEscape.BonusCrystalsTotal);
@@ -374,8 +372,7 @@ public class HUD : BaseMenu
 		t.localScale = Vector3.one;
 		t.localRotation = Quaternion.identity;
 
-		HUDEnemyPointer hudPointer = pointer.GetComponent<HUDEnemyPointer>();
-		hudPointer.Init(enemy);
+		pointer.GetComponent<HUDEnemyPointer>().Init(enemy);
 	}
 
 	#endregion

@@ -95,8 +95,7 @@ public class LevelSelectMenu : BaseMenu
 		t.localScale = Vector3.one;
 		t.localRotation = Quaternion.identity;
 
-		LevelSelectMenuLevel level2 = node.GetComponent<LevelSelectMenuLevel>();
-		level2.Init(level.LevelId);
+		node.GetComponent<LevelSelectMenuLevel>().Init(level.LevelId);
 
 		// OnLevelTapped reads this id back from the tapped GameObject.
 		node.SetId(level.LevelId);

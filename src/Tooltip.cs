@@ -47,8 +47,7 @@ public class Tooltip : BaseMenu {
 
         cachedId = id;
         // Instantiating the prefab runs OnAwake, which reads cachedId.
-        var go = Resources.Load<GameObject>("UI/Tooltip");
-        Instantiate(go);
+        Instantiate(Resources.Load<GameObject>("UI/Tooltip"));
     }
     
     protected override void OnAwake()
