@@ -203,7 +203,7 @@ public class TallyIntro : MonoBehaviour {
         {
             // The headgear prefab is looked up by costume id and takes over the old helmet's
             // position, rotation, parent and name.
-            GameObject newHeadGear = (GameObject)Instantiate(Resources.Load<GameObject>(string.Format("Costumes/Prefabs/tally_{0}", id)));
+            GameObject newHeadGear = Instantiate(Resources.Load<GameObject>(string.Format("Costumes/Prefabs/tally_{0}", id)));
             if (newHeadGear != null) {
                 newHeadGear.transform.position = Helmet.transform.position;
                 newHeadGear.transform.rotation = Helmet.transform.rotation;

@@ -64,7 +64,7 @@ public class Tooltip : BaseMenu {
         Tooltip6.SetActive(cachedId == 6);
         Tooltip7.SetActive(cachedId == 7);
         Tooltip8.SetActive(cachedId == 8);
-        var text = base.gameObject.GetComponentInChildren(typeof(LocalizedText)) as LocalizedText;
+        var text = gameObject.GetComponentInChildren<LocalizedText>();
         var stringId = 0;
 
         // Ids 5 and 8 share one text across both control schemes; an id outside 1–8 leaves

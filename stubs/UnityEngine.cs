@@ -104,6 +104,8 @@ namespace UnityEngine
 		public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
 		internal Component GetComponent(Type type) { return components.FirstOrDefault(type.IsInstanceOfType); }
 
+		public T GetComponentInChildren<T>() where T : Component { return (T)GetComponentInChildren(typeof(T)); }
+
 		/// <summary>
 		/// Searches this object and its children, active ones only.
 		/// </summary>

@@ -246,7 +246,7 @@ public class HudTests
 			Tooltip.Show(id);
 			Tooltip tooltip = Game.Find<Tooltip>();
 
-			Assert.Equal(Game.String(scheme == 0 ? drawing : dragging), ((LocalizedText)tooltip.gameObject.GetComponentInChildren(typeof(LocalizedText))).text.text);
+			Assert.Equal(Game.String(scheme == 0 ? drawing : dragging), tooltip.gameObject.GetComponentInChildren<LocalizedText>().text.text);
 		}
 	}
 
