@@ -53,8 +53,8 @@ public class Tooltip : BaseMenu {
     protected override void OnAwake()
     {
         instance = this;
-        // Control scheme 0 selects the drawing-control wording of the hints.
-        isDrawing = Player.Data.ControlScheme == 0;
+        // The DPad scheme selects the drawing-control wording of the hints, as HUD's help does.
+        isDrawing = Player.Data.ControlScheme == CritterEscape.ControlSchemes.DPad;
 
         Tooltip1.SetActive(cachedId == 1);
         Tooltip2.SetActive(cachedId == 2);
