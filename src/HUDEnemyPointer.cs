@@ -20,7 +20,7 @@ public class HUDEnemyPointer : MonoBehaviour
 	/// This is compared with a squared distance, so the arrow fades out completely when the
 	/// distance reaches the square root of 5400, about 73.5 units.
 	/// </summary>
-	float MaxDistance = 5400f;
+	float MaxSqrDistance = 5400f;
 
 	#endregion
 
@@ -53,12 +53,12 @@ public class HUDEnemyPointer : MonoBehaviour
 		}
 
 		Vector3 delta = Player.Object.CachedTransform.position - Target.CachedTransform.position;
-		float dist = delta.sqrMagnitude;
+		float sqrDistance = delta.sqrMagnitude;
 
 		Vector3 screenPoint = Camera.main.WorldToScreenPoint(Target.CachedTransform.position);
 		if (ScreenRect.Contains(screenPoint) == false)
 		{
-			Image_Arrow.SetAlpha(1f - (dist / MaxDistance));
+			Image_Arrow.SetAlpha(1f - (sqrDistance / MaxSqrDistance));
 			// Pins the arrow to the screen edge nearest the off-screen enemy.
 			Rect_Arrow.position = new Vector3(Mathf.Clamp(screenPoint.x, ScreenRect.x, ScreenRect.width), Mathf.Clamp(screenPoint.y, ScreenRect.y, ScreenRect.height), 0f);
 
