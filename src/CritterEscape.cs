@@ -78,6 +78,14 @@ public class CritterEscape : MonoBehaviour
 		get { return Levels.Values.Count((l) => { return l.ChapterId == 0 && Player.StarsCollectedForLevel(l.LevelId) > 0; }) + 1; }
 	}
 
+	/// <summary>
+	/// The challenge earns its star, check and count only when completed and not also failed.
+	/// </summary>
+	public static bool ChallengeEarned
+	{
+		get { return ChallengeCompleted && !ChallengeFailed; }
+	}
+
 	#endregion
 
 	#region Unity Members
@@ -178,7 +186,7 @@ public class CritterEscape : MonoBehaviour
 
 		if (escaped)
 		{
-			Player.SetLevelProgress(Player.CurrentLevel, 1 + (FoundCrystal ? 1 : 0) + (ChallengeCompleted && !ChallengeFailed ? 1 : 0));
+			Player.SetLevelProgress(Player.CurrentLevel, 1 + (FoundCrystal ? 1 : 0) + (ChallengeEarned ? 1 : 0));
 			Player.Save();
 
 			if (OnLevelCompleted != null) OnLevelCompleted();

@@ -40,7 +40,7 @@ public class TallyIntro : MonoBehaviour {
         SetCostume(Player.ActiveCostume);
 
         var stars = CritterEscape.FoundCrystal ? 1 : 0;
-        stars += CritterEscape.ChallengeCompleted && !CritterEscape.ChallengeFailed ? 1 : 0;
+        stars += CritterEscape.ChallengeEarned ? 1 : 0;
         // The extra star is for escaping, which is assumed here; crystal and challenge add one
         // each, giving 1 to 3.
         stars += 1;

@@ -52,7 +52,7 @@ public class TallyMenu : BaseMenu {
         }
 
         // A challenge that was completed but also failed earns no check here.
-        if(CritterEscape.ChallengeCompleted && !CritterEscape.ChallengeFailed)
+        if(CritterEscape.ChallengeEarned)
         {
             awesome++; 
             LeanTween.alpha(Image_Check3.gameObject, 1.0f, 0.1f);
@@ -122,7 +122,7 @@ public class TallyMenu : BaseMenu {
 
         // Picks the result text from the same three conditions as the checks; a sum of 0 leaves the
         // text unchanged.
-        switch ((CritterEscape.LevelEscaped ? 1 : 0) + (CritterEscape.FoundCrystal ? 1 : 0) + (CritterEscape.ChallengeCompleted && !CritterEscape.ChallengeFailed ? 1 : 0))
+        switch ((CritterEscape.LevelEscaped ? 1 : 0) + (CritterEscape.FoundCrystal ? 1 : 0) + (CritterEscape.ChallengeEarned ? 1 : 0))
         {
             case 1:
                 Text_Result.SetSource(68);
